@@ -1,0 +1,8 @@
+/*
+ * Uses EnemySkeletonManager behaviour unchanged; the class adds no members.
+ */
+using UnityEngine;
+
+public class Enemy3SkeletonManager : EnemySkeletonManager
+{
+}

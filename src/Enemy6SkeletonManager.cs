@@ -1,0 +1,9 @@
+/*
+ * Uses EnemySkeletonManager behaviour unchanged; the class adds no members.
+ */
+using UnityEngine;
+
+public class Enemy6SkeletonManager : EnemySkeletonManager
+{
+
+}

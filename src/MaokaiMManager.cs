@@ -1,0 +1,8 @@
+/*
+ * Uses EnemySkeletonManager unchanged for the larger throwing foe and adds no members.
+ */
+using UnityEngine;
+
+public class MaokaiMManager : EnemySkeletonManager
+{
+}

@@ -1,0 +1,7 @@
+/*
+ * Uses EnemySkeletonManager behaviour unchanged; the class adds no members.
+ */
+using UnityEngine;
+public class SpiderCManager : EnemySkeletonManager
+{
+}

@@ -1,0 +1,11 @@
+/*
+ * Adds nothing to EnemySkeletonManager; the spider uses the inherited behaviour unchanged.
+ */
+using UnityEngine;
+
+public class SpiderMManager : EnemySkeletonManager
+{
+
+
+
+}
