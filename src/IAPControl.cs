@@ -116,7 +116,7 @@ public class IAPControl : MonoBehaviour, IStoreListener
         {
             builder.AddProduct(STRING_ID[i], ProductType.Consumable);
         }
-
+        UnityPurchasing.Initialize(this, builder);
     }
     bool IsInitialized()
     {

@@ -1,0 +1,7 @@
+/*
+ * Implemented by every enemy and boss manager, so the player's normal attacks reach any enemy kind.
+ */
+public interface IEnemyDamagedByAttack
+{
+    void DamagedByAttack(PlayerDamage damage);
+}

@@ -1,0 +1,8 @@
+/*
+ * The side a character is moving toward.
+ */
+public enum MoveState
+{
+    Left,
+    Right
+}

@@ -1,0 +1,11 @@
+/*
+ * The player's saved level and the EXP gathered toward the next level.
+ */
+using System;
+
+[Serializable]
+public class PlayerData
+{
+    public int level;
+    public int exp;
+}
