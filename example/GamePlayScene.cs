@@ -19,8 +19,10 @@ namespace Example
             var cam = MainMenuScene.Camera();
             cam.AddComponent<CameraShake>();
             Set(cam.AddComponent<CameraFollow>(), "speedEndWave", 10f);
-            Obj("leftBorderCam", cam.transform).transform.localPosition = new Vector3(-10, 0, 10);
-            Obj("rightBorderCam", cam.transform).transform.localPosition = new Vector3(10, 0, 10);
+            var left = Obj("leftBorderCam", cam.transform).transform;
+            var right = Obj("rightBorderCam", cam.transform).transform;
+            left.localPosition = new Vector3(-10, 0, 10);
+            right.localPosition = new Vector3(10, 0, 10);
             var ground = Obj("Ground", null, typeof(BoxCollider));
             ground.tag = "Ground";
             ground.GetComponent<BoxCollider>().center = new Vector3(500, -0.5f, 0);
@@ -28,6 +30,8 @@ namespace Example
 
             var managers = MainMenuScene.Managers().gameObject;
             var play = managers.AddComponent<GamePlayManager>();
+            play.leftBorderCam = left;
+            play.rightBorderCam = right;
             Set(play, "widthWave", 24f);
             Set(play, "rateDropItem", 0.3f);
             Set(play, "coinPrefab", Coin());

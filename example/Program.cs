@@ -84,7 +84,7 @@ namespace Example
         {
             var lines = Engine.LiveComponents().OfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => "  " + t.name + ": " + t.text);
             string battle = PlayerController.instance != null && PlayerController.instance.gameObject.activeInHierarchy
-                ? " player x " + PlayerController.instance.position.x.ToString("0.0", CultureInfo.InvariantCulture) + ", enemies " + GamePlayManager.instance.listCurEnemies.Count + ", state " + GamePlayManager.instance.gameState
+                ? " player x " + PlayerController.instance.position.x.ToString("0.0", CultureInfo.InvariantCulture) + ", enemies [" + string.Join(", ", GamePlayManager.instance.listCurEnemies.Select(e => e.name + " x " + e.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture))) + "], state " + GamePlayManager.instance.gameState
                 : "";
             return "> scene " + Engine.activeScene + ": coin " + PlayerProfile.GetCoin() + ", gem " + PlayerProfile.GetGem() + ", stamina " + PlayerProfile.GetStamina()
                 + battle + Environment.NewLine + string.Join(Environment.NewLine, lines);

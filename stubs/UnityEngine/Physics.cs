@@ -75,6 +75,7 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        const float friction = 0.6f;
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
@@ -99,7 +100,7 @@ namespace UnityEngine
             var bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
             foreach (var moving in colliders.Where(c => !c.isTrigger && bodies[c] != null && !bodies[c].isKinematic))
                 foreach (var solid in colliders.Where(c => !c.isTrigger && bodies[c] == null))
-                    RestOn(bodies[moving], moving, solid);
+                    RestOn(bodies[moving], moving, solid, dt);
 
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
@@ -118,8 +119,9 @@ namespace UnityEngine
             touching.UnionWith(now);
         }
 
-        /// <summary>Pushes a body out of a static collider along the shallower axis and stops it there.</summary>
-        static void RestOn(Rigidbody body, Collider moving, Collider solid)
+        /// <summary>Pushes a body out of a static collider along the shallower axis and stops it there; one
+        /// standing on it slows down by the default friction.</summary>
+        static void RestOn(Rigidbody body, Collider moving, Collider solid, float dt)
         {
             var a = moving.Bounds;
             var b = solid.Bounds;
@@ -131,6 +133,7 @@ namespace UnityEngine
             {
                 body.position += new Vector3(0, dy, 0);
                 if (v.y * dy < 0) v.y = 0;
+                if (dy > 0) v.x = Mathf.MoveTowards(v.x, 0, friction * -gravity.y * dt);
             }
             else
             {
