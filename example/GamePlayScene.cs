@@ -17,7 +17,9 @@ namespace Example
         public static void Build()
         {
             var cam = MainMenuScene.Camera();
-            cam.AddComponent<CameraShake>();
+            var shake = cam.AddComponent<CameraShake>();
+            Set(shake, "magnitudeAttack", 0.2f);
+            Set(shake, "magnitudeBuf_Start", 0.4f);
             Set(cam.AddComponent<CameraFollow>(), "speedEndWave", 10f);
             var left = Obj("leftBorderCam", cam.transform).transform;
             var right = Obj("rightBorderCam", cam.transform).transform;
@@ -275,6 +277,7 @@ namespace Example
             Set(controller, "slashEffect", go.transform.Find("Slash"));
             if (name == "BossBuffalo")
             {
+                Set(controller, "shakeTimeStart", 1f);
                 Set(controller, "stonePrefab", Projectile("Stone", typeof(BossBuffaloStone), asset, "BossStone"));
                 Obj("stoneUpPos", go.transform).transform.localPosition = new Vector3(0, 3, 0);
                 Obj("stoneThrowPos", go.transform).transform.localPosition = new Vector3(1, 2, 0);

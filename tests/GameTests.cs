@@ -53,14 +53,17 @@ public class GameTests
     /// until the level ends or the time runs out.</summary>
     static void Fight(int seconds, Action each = null)
     {
-        for (int i = 0; i < seconds * 2 && GamePlayManager.instance.gameState == GDEnum.GameState.Playing; i++)
+        for (int i = 0; i < seconds * 10 && GamePlayManager.instance.gameState == GDEnum.GameState.Playing; i++)
         {
-            var enemies = GamePlayManager.instance.listCurEnemies;
-            float gap = enemies.Count == 0 ? 10 : enemies.Select(e => e.transform.position.x - PlayerController.instance.position.x).OrderBy(Math.Abs).First();
-            Program.Run(Math.Abs(gap) < 2 ? "release" : gap > 0 ? "drag 1" : "drag -1");
-            if (Math.Abs(gap) < 7) Program.Run("press Skill" + (1 + i % 3));
-            Program.Run("press Attack");
-            Program.Run("wait 0.5");
+            if (i % 5 == 0)
+            {
+                var enemies = GamePlayManager.instance.listCurEnemies;
+                float gap = enemies.Count == 0 ? 10 : enemies.Select(e => e.transform.position.x - PlayerController.instance.position.x).OrderBy(Math.Abs).First();
+                Program.Run(Math.Abs(gap) < 2 ? "release" : gap > 0 ? "drag 1" : "drag -1");
+                if (Math.Abs(gap) < 7) Program.Run("press Skill" + (1 + i / 5 % 3));
+                Program.Run("press Attack");
+            }
+            Program.Run("wait 0.1");
             each?.Invoke();
         }
         Program.Run("release");
@@ -92,9 +95,26 @@ public class GameTests
         Assert.True(Find<Image>("progressWave").transform.localPosition.x > marker);
         Assert.True(PlayerProfile.GetEXP() > 0);
         Assert.Equal(2, PlayerProfile.GetMaps().Count);
+        Assert.True(GamePlayManager.instance.totalCoinReward > 0);
+        Assert.NotEmpty(UIGamePlayManager.instance.listItemReward);
         Assert.Equal(GamePlayManager.instance.totalCoinReward, PlayerProfile.GetCoin());
-        Play("press NextPanelEndGame; press GameMenu; wait 3");
+        Play("press NextPanelEndGame; press NextMap; wait 1");
+        Assert.Equal("第2关", Text("txtMapName"));
+        Play("press GameMenu; wait 3");
         Assert.Equal("MainMenu", Engine.activeScene);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void LockedMapsAndTooLittleStaminaKeepThePlayerInTheMenu()
+    {
+        Launch();
+        Play("press ButtonSkipTutorial; press ClickPlayAdventure; wait 2; press ButtonSelectMap(1); wait 1");
+        Assert.False(Find<Text>("txtMapName").gameObject.activeInHierarchy);
+        PlayerProfile.AddStamina(-95);
+        Play("press ButtonSelectMap(0); wait 1; press ButtonFight; wait 3");
+        Assert.Equal("MainMenu", Engine.activeScene);
+        Assert.Equal(5, PlayerProfile.GetStamina());
         Assert.Empty(Engine.errors);
     }
 
@@ -131,13 +151,18 @@ public class GameTests
     }
 
     [Fact]
-    public void BuffaloBossShowsItsHealthBar()
+    public void BuffaloBossShowsItsHealthBarAndShakesTheCamera()
     {
         Launch("3,3,0");
         StartMap(1);
-        bool bossBar = false;
-        Fight(120, () => bossBar |= Find<Image>("bossHealthBar").gameObject.activeInHierarchy && GamePlayManager.instance.listCurEnemies.Any(e => e.GetComponent<BossBuffaloController>()));
+        bool bossBar = false, shaken = false;
+        Fight(120, () =>
+        {
+            bossBar |= Find<Image>("bossHealthBar").gameObject.activeInHierarchy && GamePlayManager.instance.listCurEnemies.Any(e => e.GetComponent<BossBuffaloController>());
+            shaken |= CameraFollow.instance.transform.position.y != 0;
+        });
         Assert.True(bossBar);
+        Assert.True(shaken);
         Assert.Empty(Engine.errors);
     }
 
