@@ -186,8 +186,14 @@ public class GameTests
         Launch("3,3,3");
         StartMap(2);
         float health = 1;
-        Fight(150, () => health = Math.Min(health, Find<Image>("bossHealthBar").fillAmount));
+        bool summoned = false;
+        Fight(150, () =>
+        {
+            health = Math.Min(health, Find<Image>("bossHealthBar").fillAmount);
+            summoned |= GamePlayManager.instance.listCurEnemies.Any(e => e.GetComponent<Entity>().isBorn && e.name.StartsWith("Enemy2Skeleton"));
+        });
         Assert.True(health < 1);
+        Assert.True(summoned);
         Assert.Empty(Engine.errors);
     }
 
