@@ -150,6 +150,7 @@ public class MainMenuManager : MonoBehaviour
 		ScaleBackGround();
 		ShowRedDotSkill();//show red dot Skill
 		ShowRedDotInventory();//show red dot Inventory
+		if (TutorialManager.Instance != null) TutorialManager.Instance.SetCanvasMainMenu();//show a tutorial still alive
 	}
 
 

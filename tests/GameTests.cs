@@ -304,6 +304,15 @@ public class GameTests
         Play("press ButtonClickAdventure; wait 2; press ButtonClickSelectMap1; wait 1; press ButtonClickFight; wait 4");
         Assert.Equal("GamePlay", Engine.activeScene);
         for (int i = 0; i < 5; i++) Play("press ClickStepButton; wait 1");
+        Play("press ButtonMainMenu; wait 3; press ButtonInventory; wait 1");
+        Assert.Equal("MainMenu", Engine.activeScene);
+        Assert.True(Find<Transform>("uiInventory").gameObject.activeSelf);
+        int coin = PlayerProfile.GetCoin();
+        Play("press ClickStepButton; wait 1; press ButtonClaimLogin7; wait 1");
+        Assert.True(PlayerProfile.GetCoin() > coin);
+        Play("press ButtonBackLogin7; wait 1");
+        Assert.False(TutorialManager.Instance);
+        Assert.Equal("新手引导完成", Text("txtComingSoon"));
         Assert.Empty(Engine.errors);
     }
 
