@@ -37,6 +37,7 @@ public class GamePlayManager : MonoBehaviour
     int totalKill;
     int curWave;
     bool isWaitNextWave;
+    bool isCoinRewardGiven;
     Map map;
 
     void Awake()
@@ -117,6 +118,8 @@ public class GamePlayManager : MonoBehaviour
     public void AddTotalCoinReward(int coin)
     {
         totalCoinReward += coin;
+        // A coin picked up once the level's coins were given goes to the profile on its own.
+        if (isCoinRewardGiven) PlayerProfile.AddCoin(coin);
     }
 
     /// <summary>
@@ -162,6 +165,7 @@ public class GamePlayManager : MonoBehaviour
         if (curIndexMap == listMaps.Count - 1 && curIndexMap < MapDetail.instance.maps.Count - 1) listMaps.Add(0);
         PlayerProfile.SaveMaps(listMaps);
         PlayerProfile.AddCoin(totalCoinReward);
+        isCoinRewardGiven = true;
 
         PlayerManager player = PlayerManager.instance;
         player.AddEXP(totalExpReward);
@@ -199,6 +203,7 @@ public class GamePlayManager : MonoBehaviour
         // Leaves time for the death animation.
         yield return new WaitForSeconds(1.5f);
         PlayerProfile.AddCoin(totalCoinReward);
+        isCoinRewardGiven = true;
         UIGamePlayManager.instance.FailedGame();
         for (int i = 0; i < map.missions.Count; i++)
         {

@@ -22,6 +22,7 @@ public class GameTests
         Time.timeScale = 1;
         Application.openedUrls.Clear();
         GamePlayManager.curIndexMap = 0;
+        SelectMapPanel.isClickNext = false;
         Example.Build.RegisterScenes();
     }
 
@@ -66,8 +67,8 @@ public class GameTests
             Program.Run("wait 0.1");
             each?.Invoke();
         }
-        Program.Run("release");
         Program.Run("wait 3");
+        Program.Run("release");
     }
 
     [Fact]
@@ -89,7 +90,8 @@ public class GameTests
         Assert.Same(loading, LoadingScene.instance);
         Assert.Equal(90, PlayerProfile.GetStamina());
         float camera = CameraFollow.instance.transform.position.x, marker = Find<Image>("progressWave").transform.localPosition.x;
-        Fight(60);
+        // The joystick is still held right when the end panel hides it, so coins are picked up after the reward.
+        Fight(60, () => { if (GamePlayManager.instance.gameState == GDEnum.GameState.Win) Program.Run("drag 1"); });
         Assert.Equal(GDEnum.GameState.Win, GamePlayManager.instance.gameState);
         Assert.True(CameraFollow.instance.transform.position.x > camera);
         Assert.True(Find<Image>("progressWave").transform.localPosition.x > marker);
@@ -98,7 +100,9 @@ public class GameTests
         Assert.True(GamePlayManager.instance.totalCoinReward > 0);
         Assert.NotEmpty(UIGamePlayManager.instance.listItemReward);
         Assert.Equal(GamePlayManager.instance.totalCoinReward, PlayerProfile.GetCoin());
-        Play("press NextPanelEndGame; press NextMap; wait 1");
+        Play("press NextPanelEndGame");
+        Assert.Equal(PlayerProfile.GetCoin() + "", Text("textCoinReward"));
+        Play("press NextMap; wait 1");
         Assert.Equal("第2关", Text("txtMapName"));
         Play("press GameMenu; wait 3");
         Assert.Equal("MainMenu", Engine.activeScene);
