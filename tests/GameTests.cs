@@ -241,18 +241,20 @@ public class GameTests
     public void ItemsAreEquippedUnequippedAndCrafted()
     {
         Launch();
-        PlayerProfile.AddGem(100000);
-        Play("press ButtonSkipTutorial; press ClickUIShop(true); wait 1; press ButtonType(0)");
-        for (int i = 0; i < 12; i++) Play("press ButtonBuyChest(0); wait 0.1");
-        Play("press ClickUIShop(false); press ClickUIInventory(true); wait 1");
-        var item = Engine.LiveComponents().OfType<UIItemInventory>().First();
-        string name = item.name;
-        Play("press " + name + "; press ButtonEquip");
-        Assert.Contains("[装备]", Cell(name));
-        Play("press " + name + "; press ButtonUnEquip");
-        Assert.DoesNotContain("[装备]", Cell(name));
-        Play("press " + name + "; press ButtonCraft; wait 1; press ButtonCraft");
-        Assert.Matches("炼造|无法", Text("txtResult") + LoadingScene.instance.GetComponentInChildren<Text>(true)?.text + Text("txtComingSoon"));
+        for (int i = 0; i < 3; i++) ItemsManager.instance.AddItem(Resources.Load<GameObject>("Item/Sword/Sword_1_" + i).GetComponent<Item>());
+        Play("press ButtonSkipTutorial; press ClickUIInventory(true); wait 1; press Sword_1_0; press ButtonEquip");
+        Assert.Contains("[装备]", Cell("Sword_1_0"));
+        Play("press Sword_1_0; press ButtonUnEquip");
+        Assert.DoesNotContain("[装备]", Cell("Sword_1_0"));
+        // Star 0 upgrades at a real rate of 100, using up the other two swords of colour 1.
+        Play("press Sword_1_0; press ButtonCraft; wait 1; press ButtonCraft");
+        Assert.Equal("炼造成功!", Text("txtResult"));
+        var saved = PlayerProfile.GetItems(0);
+        Assert.Equal("Sword_1_0", Assert.Single(saved).name);
+        Assert.Equal(1, saved[0].star);
+        Play("press ButtonCraft");
+        Assert.Equal("无法炼造!", Text("txtComingSoon"));
+        Assert.Equal(JsonUtility.ToJson(saved[0]), JsonUtility.ToJson(Assert.Single(PlayerProfile.GetItems(0))));
         Assert.Empty(Engine.errors);
     }
 
