@@ -111,7 +111,7 @@ namespace Example
             foreach (var name in new[] { "textChapterName", "textCurLevel", "textExpReward" }) Label(name, infor);
             Ui("imgBarEXP", infor, true, typeof(Image));
             var found = Ui("UIFoundItem", end, false).transform;
-            Label("Title", found);
+            Label("Title", found, "FOUND ITEM");
             var icons = Ui("Icons", found).transform;
             for (int i = 0; i < 8; i++)
             {

@@ -1,12 +1,12 @@
 /*
- * Bat hit box that deals a lifeSteal percentage of the bat's scaled health, worked out once in
- * Start: health 100, scaleHP 1.5 and lifeSteal 10 give 15.
+ * Bat hit box that deals a lifeSteal percentage of the bat's scaled health, worked out on each
+ * enable: health 100, scaleHP 1.5 and lifeSteal 10 give 15.
  */
 using UnityEngine;
 
 public class BatAttack : EnemySkeletonAttack
 {
-    void Start()
+    void OnEnable()
     {
         BatController batController = transform.parent.GetComponent<BatController>();
         Entity entity = transform.parent.GetComponent<Entity>();

@@ -6,8 +6,8 @@
  * strikes and then a charge to the arena edge on the player's side. The boss throws when the
  * player is far enough away and a cooldown has passed, and when enraged it may drop a row of three
  * stones or use its skill instead. OnEnable scales rewards, damage and speed from the attached
- * Entity, and Start runs afterwards to read the rest of the tuning from data and build the
- * movement velocities.
+ * Entity and builds the movement velocities, and Start runs afterwards to read the rest of the
+ * tuning from data.
  */
 using System.Collections.Generic;
 using System.Collections;
@@ -548,7 +548,14 @@ public class BossBuffaloController : PoolObject
         soulReward = (int)(data.soulReward * entity.scaleSoul);
         scaleDamage = entity.scaleDamage;
         moveSpeed = data.moveSpeed * entity.scaleSpeed;
+        velocityMoveRight = Vector3.right * moveSpeed;
+        velocityMoveLeft = Vector3.left * moveSpeed;
         m_Animator.SetFloat("SpeedMove", entity.scaleSpeed);
+        // A boss handed back by the pool starts again alive, calm and at its first strike.
+        bossState = BuffaloState.Idle;
+        gameObject.tag = "Enemy";
+        curAttack = 0;
+        isRage = false;
 
         block = new MaterialPropertyBlock();
         // The starting flash colour is kept so it can be restored when the fade ends.

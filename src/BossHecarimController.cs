@@ -544,8 +544,8 @@ public class BossHecarimController : PoolObject
     }
     
     /// <summary>
-    /// Only the animation changes; bossState keeps its value until StartStun sets Idle, so
-    /// UpdateEnemy keeps acting on it in the meantime.
+    /// Only the animation changes; bossState keeps its value until StartStun sets Idle (a dead boss
+    /// stays in Death), so UpdateEnemy keeps acting on it in the meantime.
     /// </summary>
     public void SetStateStun(float timeStun)
     {
@@ -556,7 +556,7 @@ public class BossHecarimController : PoolObject
     private IEnumerator StartStun(float timeStun)
     {
         yield return new WaitForSeconds(timeStun);
-        SetStateIdle();
+        if (bossState != HecarimState.Death) SetStateIdle();
     }
 
     // AnimEvent
@@ -646,6 +646,12 @@ public class BossHecarimController : PoolObject
         scaleSpeed = entity.scaleSpeed;
         moveSpeed = data.moveSpeed * scaleSpeed;
         curMoveSpeed = moveSpeed;
+        // A boss handed back by the pool starts again alive, calm and at its first strike.
+        bossState = HecarimState.Idle;
+        gameObject.tag = "Enemy";
+        curAttack = curAttackRage = 0;
+        isRage = false;
+        rageState = RageState.None;
         RandomTimeBorn();
         // The cast truncates: 15 × 1.5 = 22.5 becomes 22.
         coinReward = (int)(data.coinReward * entity.scaleCoin);

@@ -1,6 +1,6 @@
 /*
  * Melee hitbox that deals the parent controller's data.damage times the parent Entity's
- * scaleDamage. The value is fixed once in Start.
+ * scaleDamage. The value is worked out on each enable.
  */
 using UnityEngine;
 
@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class Enemy1SkeletonAttack : EnemySkeletonAttack
 {
-    private void Start()
+    private void OnEnable()
     {
         var control = transform.parent.GetComponent<EnemySkeletonController>();
         damage = control.data.damage * transform.parent.GetComponent<Entity>().scaleDamage;

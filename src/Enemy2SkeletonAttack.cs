@@ -1,11 +1,11 @@
 /*
  * Melee hitbox that deals the parent's data.damage times the parent Entity's scaleDamage. The
- * value is computed once in Start.
+ * value is computed on each enable.
  */
 using UnityEngine;
 public class Enemy2SkeletonAttack : EnemySkeletonAttack
 {
-    private void Start()
+    private void OnEnable()
     {
         var control = transform.parent.GetComponent<EnemySkeletonController>();
         damage = control.data.damage * transform.parent.GetComponent<Entity>().scaleDamage;

@@ -9,7 +9,7 @@ public class Enemy3SkeletonAttack : EnemySkeletonAttack
 {
     private Enemy3SkeletonController control;
 
-    private void Start()
+    private void OnEnable()
     {
         control = transform.parent.GetComponent<Enemy3SkeletonController>();
         damage = control.data.damage * transform.parent.GetComponent<Entity>().scaleDamage;

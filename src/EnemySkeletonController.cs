@@ -289,6 +289,8 @@ public abstract class EnemySkeletonController : PoolObject
     {
         player = PlayerController.instance;
         enemyState = EnemyState.Idle;
+        // The pause after an attack may have been cut off when the enemy was pooled.
+        canAttack = true;
         Entity entity = GetComponent<Entity>();
         // Speed and rewards are scaled by the Entity multipliers, and the int casts truncate:
         // coinReward 5 times scaleCoin 1.5 gives 7.

@@ -75,9 +75,13 @@ public class LoadingScene : MonoBehaviour
 			DontDestroyOnLoad(gameObject);
 
 		}
+		else
+		{
+			// A scene holding a loader again keeps the first one.
+			Destroy(gameObject);
+			return;
+		}
 
-
-        // Runs on every instance that wakes, not only on the one stored in instance.
         StartCoroutine(InitFireBase());
 	}
 

@@ -439,7 +439,7 @@ public class UIGamePlayManager : MonoBehaviour
 	{
 		// Collects this panel's RectTransforms, including inactive ones, and rewrites any Text
 		// whose string contains one of the English keywords.
-		RectTransform[] rectTrans = obj.gameObject.transform.GetComponentsInChildren<RectTransform>();
+		RectTransform[] rectTrans = obj.gameObject.transform.GetComponentsInChildren<RectTransform>(true);
 		for (int i = 0; i < rectTrans.Length; i++) {
 			if (rectTrans[i].GetComponent<Text>() != null) {
 				if (rectTrans [i].GetComponent<Text> ().text.Contains ("REWARD")) {
@@ -496,9 +496,9 @@ public class UIGamePlayManager : MonoBehaviour
 			int sec = curTime - minute * 60;
 
 			if (sec < 10) {
-				time.text = "0" + minute + ":" + "0" + sec;
+				time.text = (minute < 10 ? "0" : "") + minute + ":" + "0" + sec;
 			} else {
-				time.text = "0" + minute + ":" + "" + sec;
+				time.text = (minute < 10 ? "0" : "") + minute + ":" + "" + sec;
 			}
 
 			yield return new WaitForSeconds (1f);

@@ -25,6 +25,8 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 	bool isReadyWatch;
 	bool isRunningCouFree;
 	bool isRunningCouWatch;
+	IEnumerator couFree;
+	IEnumerator couWatch;
 
 	[SerializeField] Text txtTimeFree;
 	[SerializeField] Text txtTimeWatch;
@@ -48,6 +50,7 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 		// E.g. 3600 seconds saved and 1000 seconds since the save leave 2600 seconds.
 		int cd = (int)(timeStartGameFree - timecdLastFree).TotalSeconds;
 		timeRemainFree = PlayerPrefs.GetInt ("chest_free_timeremain") - cd;
+		currentTimeFree = timeRemainFree;
 
 		// Only a negative value counts as ready; exactly zero starts a countdown that turns ready
 		// on its first tick.
@@ -60,6 +63,7 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 		// The elapsed seconds measured from the free chest's timestamp are applied to this timer
 		// as well.
 		timeRemainWatch = PlayerPrefs.GetInt ("chest_watch_timeremain") - cd;
+		currentTimeWatch = timeRemainWatch;
 
 		if (timeRemainWatch < 0) {
 			SetStateRewardWatch (true);
@@ -104,6 +108,7 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 	void SetStateRewardFree (bool ready) {
 		isReadyFree = ready;
 		if (ready) {
+			if (isRunningCouFree) StopCoroutine (couFree);
 			isRunningCouFree = false;
 			txtTimeFree.alignment = TextAnchor.MiddleCenter;
 			txtTimeFree.font = MainMenuManager.instance.txtStamina.font;
@@ -120,7 +125,8 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 			if (!isRunningCouFree) {
 				txtTimeFree.alignment = TextAnchor.MiddleLeft;
 				isRunningCouFree = true;
-				StartCoroutine (CountDownFree());
+				couFree = CountDownFree ();
+				StartCoroutine (couFree);
 			}
 		}
 	}
@@ -128,6 +134,7 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 	void SetStateRewardWatch (bool ready) {
 		isReadyWatch = ready;
 		if (ready) {
+			if (isRunningCouWatch) StopCoroutine (couWatch);
 			isRunningCouWatch = false;
 			txtTimeWatch.text = string.Empty;
 			buttonEnableWatch.SetActive(true);
@@ -136,7 +143,8 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 			currentTimeWatch = timeRemainWatch;
 			if (!isRunningCouWatch) {
 				isRunningCouWatch = true;
-				StartCoroutine (CountDownWatch());
+				couWatch = CountDownWatch ();
+				StartCoroutine (couWatch);
 			}
 		}
 	}

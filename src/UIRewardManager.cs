@@ -130,6 +130,7 @@ public class UIRewardManager : MonoBehaviour
             // For example, a saved 600 seconds last stored 250 seconds ago leaves 350; a result of
             // exactly 0 is not ready yet, and CountDown flips it to ready on its first tick.
             timeRemain[i] = videoRewards[i].timeRemain - (int)time;
+            currentTime[i] = timeRemain[i];
             if (timeRemain[i] < 0)
             {
                 SetStateReward(true, i);
@@ -197,8 +198,9 @@ public class UIRewardManager : MonoBehaviour
         {
             txtTime[index].text = string.Empty;
             buttonEnable[index].SetActive(true);
-            // Clearing this lets the running CountDown loop end, because isReady is now true, and
-            // allows a new coroutine to start later.
+            // A loop still waiting on its tick is stopped, and clearing this allows a new coroutine
+            // to start later.
+            if (isRunningCou[index]) StopCoroutine(coroutine[index]);
             isRunningCou[index] = false;
         }
         else

@@ -89,6 +89,7 @@ public class GameTests
         Assert.Equal("GamePlay", Engine.activeScene);
         Assert.Same(loading, LoadingScene.instance);
         Assert.Equal(90, PlayerProfile.GetStamina());
+        Assert.Equal("掉落道具", Text("Title"));
         float camera = CameraFollow.instance.transform.position.x, marker = Find<Image>("progressWave").transform.localPosition.x;
         // The joystick is still held right when the end panel hides it, so coins are picked up after the reward.
         Fight(60, () => { if (GamePlayManager.instance.gameState == GDEnum.GameState.Win) Program.Run("drag 1"); });
@@ -268,6 +269,11 @@ public class GameTests
         Assert.StartsWith("03:59", Text("txtTimeFree"));
         Play("press ButtonWatchVideoFree; wait 1");
         Assert.Equal(2000, PlayerProfile.GetCoin());
+        // Five hours away free the chest, and it stays free after the next time away.
+        Play("pause");
+        PlayerPrefs.SetString("chest_free_timecd", DateTime.UtcNow.AddHours(-5).ToString());
+        Play("resume; wait 2; pause; resume; wait 1; press ButtonOpenChestFree");
+        Assert.Equal(3000, PlayerProfile.GetCoin());
         Assert.Empty(Engine.errors);
     }
 
