@@ -381,18 +381,18 @@ public class BossHecarimController : PoolObject
     //AnimEvent
     private void StartBornHecarimChild()
     {
-        int num;
+        int quantity;
         if (!isRage)
         {
             // Random.Range with ints excludes the max, so the +1 makes the count inclusive: min 2
             // and max 4 gives 2, 3 or 4.
-            num = Random.Range(minHecarimChild, maxHecarimChild + 1);
-            StartCoroutine(BornEachHecarimChild(num, timeBorn2Child));
+            quantity = Random.Range(minHecarimChild, maxHecarimChild + 1);
+            StartCoroutine(BornEachHecarimChild(quantity, timeBorn2Child));
         }
         else
         {
-            num = Random.Range(minHecarimChildRage, maxHecarimChildRage + 1);
-            StartCoroutine(BornEachHecarimChild(num, timeBorn2ChildRage));
+            quantity = Random.Range(minHecarimChildRage, maxHecarimChildRage + 1);
+            StartCoroutine(BornEachHecarimChild(quantity, timeBorn2ChildRage));
         }
         // The next interval is chosen here, but the timer restarts only in OutBorn.
         RandomTimeBorn();

@@ -14,7 +14,7 @@ public class Enemy6SkeletonAttack : PoolObject
 
     private Transform m_Transform;
     private Rigidbody m_Rigidbody;
-    private float yAngel;
+    private float yAngle;
 
     private void Awake()
     {
@@ -34,12 +34,12 @@ public class Enemy6SkeletonAttack : PoolObject
         if (direction.x > 0)
         {
             m_Rigidbody.AddForce(forceArrow, ForceMode.Impulse);
-            yAngel = 0;
+            yAngle = 0;
         }
         else
         {
             m_Rigidbody.AddForce(new Vector3(-forceArrow.x, forceArrow.y, 0), ForceMode.Impulse);
-            yAngel = 180;
+            yAngle = 180;
         }
     }
 
@@ -48,10 +48,10 @@ public class Enemy6SkeletonAttack : PoolObject
         if (m_Rigidbody.velocity.x != 0)
         {
             // Dividing by Deg2Rad turns radians into degrees, so velocity (5, 5) gives 45 and (5,
-            // -5) gives -45. Using |x| together with yAngel 180 keeps the tilt correct for arrows
+            // -5) gives -45. Using |x| together with yAngle 180 keeps the tilt correct for arrows
             // flying left.
             var rotation = (Mathf.Atan(m_Rigidbody.velocity.y / Mathf.Abs(m_Rigidbody.velocity.x)) / Mathf.Deg2Rad);
-            m_Transform.localEulerAngles = new Vector3(0, yAngel, rotation);
+            m_Transform.localEulerAngles = new Vector3(0, yAngle, rotation);
         }
     }
 

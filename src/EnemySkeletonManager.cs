@@ -36,12 +36,12 @@ public abstract class EnemySkeletonManager : MonoBehaviour , IEnemyDamagedByAtta
         else
         {
             // Armor is a percentage cut: 50 damage against armor 20 deals 50 - 10 = 40.
-            float totalDameExc = damage.damage - damage.damage * armor / 100f;
-            health -= totalDameExc;
+            float realDamage = damage.damage - damage.damage * armor / 100f;
+            health -= realDamage;
             controller.ChangeColor();                    
             // Life steal gets the damage left after armor, and the last argument marks this as a
             // normal attack.
-            PlayerManager.instance.LifeSteal(totalDameExc, transform.position , damage.isCrit,true);
+            PlayerManager.instance.LifeSteal(realDamage, transform.position , damage.isCrit,true);
             if (health <= 0) controller.Death();
             else controller.DamagedByAttack();
         }
@@ -57,12 +57,12 @@ public abstract class EnemySkeletonManager : MonoBehaviour , IEnemyDamagedByAtta
         }
         else
         {
-            float totalDameExc = damage.damage - damage.damage * armor / 100f;
-            health -= totalDameExc;
+            float realDamage = damage.damage - damage.damage * armor / 100f;
+            health -= realDamage;
             controller.ChangeColor();
             // Same as the attack path but flagged as a skill; the reaction is a launch whose force
             // depends on isSkill2.
-            PlayerManager.instance.LifeSteal(totalDameExc, transform.position, damage.isCrit , false);
+            PlayerManager.instance.LifeSteal(realDamage, transform.position, damage.isCrit , false);
             if (health <= 0) controller.Death();
             else controller.DamagedBySkill(isSkill2);
         }

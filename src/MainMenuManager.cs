@@ -139,7 +139,7 @@ public class MainMenuManager : MonoBehaviour
         // Both passes match exact English text, so a label that has already been replaced is left
         // alone by any later call.
         ChangeUI();
-        ChangeUI1();
+        ChangeUIConfirmExit();
     } 
 
 
@@ -360,7 +360,7 @@ public class MainMenuManager : MonoBehaviour
 		
 		  var  coin = PlayerProfile.GetCoin();
 
-        txtCoin.text = Hash.Convert(coin.ToString());
+        txtCoin.text = NumberFormat.Convert(coin.ToString());
 		// Recomputes the skill dot on each coin refresh, so every coin change made through
 		// UpdateCoin updates it as well.
 		ShowRedDotSkill();//show red dot Skill
@@ -424,7 +424,7 @@ public class MainMenuManager : MonoBehaviour
 
 	{
 		var gem = PlayerProfile.GetGem();
-		txtGem.text = Hash.Convert(gem.ToString()) + string.Empty;
+		txtGem.text = NumberFormat.Convert(gem.ToString()) + string.Empty;
 	}
 
 	public void SetUIStamina()
@@ -787,7 +787,7 @@ public class MainMenuManager : MonoBehaviour
             }
         }
 
-        private void ChangeUI1()
+        private void ChangeUIConfirmExit()
         {
             // Matches by object name and exact text, and, as above, Texts on inactive objects are
             // not returned.

@@ -36,10 +36,10 @@ public class MaokaiCManager : MonoBehaviour , IEnemyDamagedByAttack , IEnemyDama
         else
         {
             // Armor is a percentage: 30 damage against armor 10 deals 27.
-            float totalDameExc = (damage.damage - (damage.damage * armor / 100f));
-            health -= totalDameExc;
+            float realDamage = (damage.damage - (damage.damage * armor / 100f));
+            health -= realDamage;
             controller.ChangeColor();
-            PlayerManager.instance.LifeSteal(totalDameExc, transform.position, damage.isCrit,true);
+            PlayerManager.instance.LifeSteal(realDamage, transform.position, damage.isCrit,true);
             if (health <= 0) controller.SetStateExplosion();                      
         }
     }
@@ -54,10 +54,10 @@ public class MaokaiCManager : MonoBehaviour , IEnemyDamagedByAttack , IEnemyDama
         }
         else
         {
-            float totalDameExc = damage.damage - damage.damage * armor / 100f;
-            health -= totalDameExc;
+            float realDamage = damage.damage - damage.damage * armor / 100f;
+            health -= realDamage;
             controller.ChangeColor();
-            PlayerManager.instance.LifeSteal(totalDameExc, transform.position, damage.isCrit,false);
+            PlayerManager.instance.LifeSteal(realDamage, transform.position, damage.isCrit,false);
             if (health <= 0) controller.SetStateExplosion();
         }
     }

@@ -176,7 +176,7 @@ public class UIGamePlayManager : MonoBehaviour
     {
         // Rewrites the "combo" label in the parent of the counter text. After the first call the
         // word is already replaced, so later calls find nothing to change.
-        ChangeUI1(this.textComboAttack.gameObject);
+        ChangeUICombo(this.textComboAttack.gameObject);
         this.textComboAttack.font = MainMenuManager.instance.txtStamina.font;
         this.textComboAttack.fontSize = 36;
         // Sets the counter to the plain number, for example "7".
@@ -272,8 +272,8 @@ public class UIGamePlayManager : MonoBehaviour
 			Image imgIconFound = UIFoundItem.transform.GetChild(1).GetChild(i).GetComponent<Image>();
 			imgIconFound.gameObject.SetActive(true);
 			imgIconFound.sprite = listItemReward [i].img;
-			for (int iTop = 0; iTop < listItemReward [i].star; iTop++) {
-				imgIconFound.transform.GetChild (iTop).gameObject.SetActive (true);
+			for (int iStar = 0; iStar < listItemReward [i].star; iStar++) {
+				imgIconFound.transform.GetChild (iStar).gameObject.SetActive (true);
 			}
 		}
 
@@ -470,7 +470,7 @@ public class UIGamePlayManager : MonoBehaviour
 		}
 	}
 
-	void ChangeUI1(GameObject obj)
+	void ChangeUICombo(GameObject obj)
 	{
 		// Searches from the parent, so the sibling labels next to the combo counter are rewritten
 		// too.

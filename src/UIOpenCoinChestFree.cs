@@ -200,8 +200,8 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 			int time = currentTimeFree;
 			int h = time / 3600;
 			time -= h * 3600;
-			int t = time / 60;
-			time -= t * 60;
+			int m = time / 60;
+			time -= m * 60;
 			int s = time % 60;
 			string timecd= string.Empty;
 			if (h < 10) {
@@ -209,10 +209,10 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 			} else {
 				timecd += "" + h + ":";
 			}
-			if (t < 10) {
-				timecd += "0" + t + ":";
+			if (m < 10) {
+				timecd += "0" + m + ":";
 			} else {
-				timecd += "" + t + ":";
+				timecd += "" + m + ":";
 			}
 			if (s < 10) {
 				timecd += "0" + s;
@@ -240,8 +240,8 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 			int time = currentTimeWatch;
 			int h = time / 3600;
 			time -= h * 3600;
-			int t = time / 60;
-			time -= t * 60;
+			int m = time / 60;
+			time -= m * 60;
 			int s = time % 60;
 			string timecd= string.Empty;
 			if (h < 10) {
@@ -249,10 +249,10 @@ public class UIOpenCoinChestFree : MonoBehaviour {
 			} else {
 				timecd += "" + h + ":";
 			}
-			if (t < 10) {
-				timecd += "0" + t + ":";
+			if (m < 10) {
+				timecd += "0" + m + ":";
 			} else {
-				timecd += "" + t + ":";
+				timecd += "" + m + ":";
 			}
 			if (s < 10) {
 				timecd += "0" + s;

@@ -154,15 +154,14 @@ public class UIRewardManager : MonoBehaviour
                 MainMenuManager.instance.UpdateCoin(videoRewards[index].value);
                 // Range with int arguments excludes the upper bound, so this gives 10 to 49; at
                 // level 0 the multiplier is 100, so a roll of 20 gives 2000 coins.
-                int t1 = UnityEngine.Random.Range(10, 50);
-                t1 *= (int)(100f * (1 + PlayerStats.playerData.level * 0.1f));
-                videoRewards[0].value = t1;
+                int coin = UnityEngine.Random.Range(10, 50);
+                coin *= (int)(100f * (1 + PlayerStats.playerData.level * 0.1f));
+                videoRewards[0].value = coin;
                 break;
             case 1:
                 MainMenuManager.instance.UpdateGem(videoRewards[index].value);
                 // 5 to 9 gems.
-                int t2 = UnityEngine.Random.Range(5, 10);
-                videoRewards[1].value = t2;
+                videoRewards[1].value = UnityEngine.Random.Range(5, 10);
                 break;
             case 2:
                 MainMenuManager.instance.UpdateSkillPoint(videoRewards[index].value);

@@ -3,7 +3,7 @@
  */
 using System.Globalization;
 
-public static class Hash
+public static class NumberFormat
 {
     public static string Convert(string number)
     {
