@@ -32,7 +32,7 @@ public class CameraFollow : MonoBehaviour
 
         // Wider screens get a wider assumed view: 2340x1080 (about 2.17) uses 21.2, and 1920x1080
         // (about 1.78) uses 19.
-        float aspect = (float)Screen.width / (float)Screen.height;
+        float aspect = (float)Screen.width / Screen.height;
         if (aspect > 1.8f)
         {
             distanceCam = 21.2f;

@@ -308,8 +308,8 @@ public class MainMenuManager : MonoBehaviour
 
 	private void Init()
 	{
-		// -1 is Unity's SleepTimeout.NeverSleep, which keeps the screen on in the menu.
-		Screen.sleepTimeout = -1;
+		// NeverSleep keeps the screen on in the menu.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Time.timeScale = 1;
         Time.fixedDeltaTime = 0.02f;
         GamePlayManager.listMaps = PlayerProfile.GetMaps();

@@ -77,7 +77,7 @@ public static class Notification
 
         DateTime dtNow = DateTime.UtcNow;
 
-        int secondsBetween = (int)((dtNow) - (dtCheck)).TotalSeconds;
+        int secondsBetween = (int)(dtNow - dtCheck).TotalSeconds;
 
         // The remaining cooldown minus the time since it was saved: 3600 stored and 600 s elapsed
         // gives 3000, so message 5 fires in 3000 s. A result of zero or less schedules nothing.

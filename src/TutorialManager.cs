@@ -43,9 +43,9 @@ public class TutorialManager : MonoBehaviour
     
     void Update()
     {
-        // The bool cast uses Unity's object check, so both a null step and a destroyed step skip
+        // The condition uses Unity's object check, so both a null step and a destroyed step skip
         // polling.
-        if ((bool)currentTutorial)
+        if (currentTutorial)
         {
             currentTutorial.CheckIfHappening();
         }

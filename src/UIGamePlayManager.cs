@@ -245,7 +245,7 @@ public class UIGamePlayManager : MonoBehaviour
 
 		// The bar shows progress toward the next level, for example curExp 30 of expNext 120 gives
 		// 0.25. If expNext is 0, the float division gives infinity or NaN instead of throwing.
-		imgBarEXP.fillAmount = (float)curExp / (float)expNext;
+		imgBarEXP.fillAmount = (float)curExp / expNext;
 	}
 
 	public void NextPanelEndGame()

@@ -106,6 +106,11 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public enum KeyCode { Escape = 27 }
 
     /// <summary>No keyboard or axis in a headless run: touch input arrives through the UI handlers.</summary>
